@@ -5,11 +5,9 @@ using System.Reflection;
 using System.Windows.Forms;
 using C1.Win.C1FlexGrid.Classic;
 using MathNet.Numerics;
-using ELLATRO.CANopenEds;
 using ELLATRO.CANopenHelper;
 using ELLATRO.CANopenTestTool.Common;
 using ELLATRO.CANopenTestTool.Model;
-using ELLATRO.ControlHelper;
 using ELLATRO.WinControl;
 
 namespace ELLATRO.CANopenTestTool.AppMain

@@ -54,6 +54,7 @@ namespace ELLATRO.CANopenTestTool.DAL
                 // must check for null before use.
                 if (dsDriveModels == null || dsDriveModels.Tables.Count == 0)
                 {
+                    m_ErrorMessage = strError;
                     return null;
                 }
                 else

@@ -59,6 +59,7 @@ namespace ELLATRO.CANopenTestTool.DAL
                 // A null result or a result with no tables gives null, not an empty list.
                 if (dsStatus == null || dsStatus.Tables.Count == 0)
                 {
+                    m_ErrorMessage = strError;
                     return null;
                 }
                 else

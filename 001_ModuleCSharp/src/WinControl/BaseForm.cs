@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace ELLATRO.WinControl
+{
+	public class BaseForm : Form
+	{
+	}
+}
