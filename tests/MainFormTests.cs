@@ -234,15 +234,17 @@ namespace ELLATRO.CANopenTestTool.Tests
 			{
 				tool.Get<NumericUpDown>("monitorIntervalNumeric").Value = 50;
 				Assert.Equal(50, tool.Get<Timer>("pollTimer").Interval);
-				tool.Monitor(0x1002, 1, 0x2002, 1);
+				tool.Choose("CPD-Q5");
+				tool.Monitor(0x1002, 1, 0x2002, 1, 0x6063, 7);
 				Assert.Equal(new int[] { 0x6041, 0x6063, 0x6064, 0x60FD, 0x1002, 0x2002 }.Select(index => Sdo(0x40, index, 0)), tool.Frames());
 				Assert.StartsWith("GS", tool.Lamps("statusLowList"));
 				Assert.StartsWith("YS", tool.Lamps("statusHighList"));
+				Assert.Equal("7", tool.Get<TextBox>("errorCodeText").Text);
 				tool.Get<CheckBox>("monitorCheckBox").Checked = false;
 				Assert.False(tool.Get<Timer>("pollTimer").Enabled);
+				Assert.All(new string[] { "statusWordText", "errorCodeText", "positionText", "inputBitsText" }, text => Assert.Empty(tool.Get<TextBox>(text).Text));
 				Assert.DoesNotContain('G', tool.Lamps("statusLowList"));
 				Assert.DoesNotContain('Y', tool.Lamps("fW0Luri3qE"));
-				Assert.Equal(0u, tool.Get<uint>("statusHighBits"));
 			}
 		}
 
