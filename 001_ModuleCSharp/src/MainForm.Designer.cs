@@ -146,7 +146,7 @@ namespace ELLATRO.CANopenTestTool.AppMain
 			statusLowMirrorList = AddInput(panel, "Status", new StatusList());
 			statusHighList = AddInput(panel, "Alarms", new StatusList());
 			fW0Luri3qE = AddInput(panel, "Alarms", new StatusList());
-			foreach (StatusList list in new StatusList[] { inputStatusList, outputStatusList, statusLowList, statusLowMirrorList, statusHighList, fW0Luri3qE })
+			foreach (StatusList list in LampLists())
 			{
 				list.AutoSize = true;
 				list.MaximumSize = new Size(480, 0);
