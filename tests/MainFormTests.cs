@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using C1.Win.C1FlexGrid.Classic;
 using ELLATRO.CANopenHelper;
+using ELLATRO.CANopenTestTool.AppMain;
 using ELLATRO.CANopenTestTool.Common;
 using ELLATRO.WinControl;
 using Xunit;
@@ -122,6 +124,8 @@ namespace ELLATRO.CANopenTestTool.Tests
 				Assert.Empty(tool.Get<List<CanMessage>>("logEntries"));
 				Assert.Equal(Init(Mode(3), Cw(0x10F)), tool.FramesOf("Send jog"));
 				Assert.Equal(3, tool.Get<List<CanMessage>>("logEntries").Count);
+				typeof(MainForm).GetMethod("SendJogRequests", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tool.Form, new object[] { tool.Get<Button>("forwardButton"), EventArgs.Empty });
+				Assert.Equal(Init(Mode(3), Cw(0x0F)), tool.Frames());
 			}
 		}
 

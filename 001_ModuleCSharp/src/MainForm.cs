@@ -93,8 +93,8 @@ namespace ELLATRO.CANopenTestTool.AppMain
 			List<CanMessage> lst = InitSendMsg();
 			AddSendCanMsg(lst, bastrack: true);
 			List<CanMessage> dataList;
-			// This handler sends true for the reverse button, the opposite mapping of StartJog.
-			if (button == reverseButton)
+			// As in StartJog, the forward button sends true and any other button sends false.
+			if (button == forwardButton)
 			{
 				dataList = SendControlWordCmdJogOnOff(true);
 			}
@@ -624,7 +624,7 @@ namespace ELLATRO.CANopenTestTool.AppMain
 						}
 					}
 				}
-				else if (driveModel.Series_TX.Equals("DL110T", StringComparison.OrdinalIgnoreCase) || driveModel.Series_TX.Equals("DL110H", StringComparison.OrdinalIgnoreCase))
+				else if (driveModel.Series_TX.Equals("DL110H", StringComparison.OrdinalIgnoreCase))
 				{
 					if (Enum.IsDefined(typeof(ServoErrorHigh_DL110H), l + 8))
 					{
