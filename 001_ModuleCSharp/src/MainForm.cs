@@ -275,21 +275,21 @@ namespace ELLATRO.CANopenTestTool.AppMain
 			// Target velocity is sent to object 0x60FF as a 4-byte expedited SDO write (0x23 at
 			// COB-ID 0x600 + node). The editor value is scaled by 240; for example, 10 becomes
 			// 2400, which is sent as bytes 0x60 0x09.
-			int value2 = Convert.ToInt32(targetVelocityEditor.Value * 240.0);
+			int velocity = Convert.ToInt32(targetVelocityEditor.Value * 240.0);
 			// A negative value is folded into 16 bits and then sign-extended by setting bytes 6
 			// and 7 to 0xFF. For example, -10 gives -2400 + 65536 = 63136 (0xF6A0), which is sent
 			// as A0 F6 FF FF, the 32-bit form of -2400. Values beyond ±32767 counts after scaling
 			// do not fit this 16-bit path.
 			if (targetVelocityEditor.Value < 0.0)
 			{
-				value2 = 65536 + value2;
+				velocity = 65536 + velocity;
 				dat[6] = byte.MaxValue;
 				dat[7] = byte.MaxValue;
 			}
 			// Byte 4 starts as a placeholder in the template and is always overwritten here, low
 			// byte first.
-			dat[4] = (byte)(value2 % 256);
-			dat[5] = (byte)(value2 / 256);
+			dat[4] = (byte)(velocity % 256);
+			dat[5] = (byte)(velocity / 256);
 			ExecuteCommand(cobid, 8u, 0u, dat);
 		}
 
@@ -309,8 +309,8 @@ namespace ELLATRO.CANopenTestTool.AppMain
 			};
 			// Unlike SendTargetVelocity, the counts value is sent unscaled as a full 32-bit number
 			// to the same object 0x60FF.
-			int value2 = Convert.ToInt32(targetCountsPerSec.Value);
-			FillInt32Bytes(dat, value2);
+			int counts = Convert.ToInt32(targetCountsPerSec.Value);
+			FillInt32Bytes(dat, counts);
 			ExecuteCommand(cobid, 8u, 0u, dat);
 		}
 
@@ -328,12 +328,12 @@ namespace ELLATRO.CANopenTestTool.AppMain
 			0,
 			0
 			};
-			int value2 = 0;
+			int velocity = 0;
 			// This writes object 0x6083. Drives before 300A take the editor value times 6; later
 			// ones take the counts-per-second field as it stands. For example, 100 on an older
 			// drive sends 600.
-			value2 = ((!AppSettings.ARMVersionIs300AOrLater) ? Convert.ToInt32(decelerationEditor.Value * 6.0) : Convert.ToInt32(velocityCountsPerSec.Value));
-			FillInt32Bytes(dat, value2);
+			velocity = ((!AppSettings.ARMVersionIs300AOrLater) ? Convert.ToInt32(decelerationEditor.Value * 6.0) : Convert.ToInt32(velocityCountsPerSec.Value));
+			FillInt32Bytes(dat, velocity);
 			ExecuteCommand(cobid, 8u, 0u, dat);
 		}
 
@@ -351,11 +351,11 @@ namespace ELLATRO.CANopenTestTool.AppMain
 			0,
 			0
 			};
-			int value2 = 0;
+			int acceleration = 0;
 			// This writes object 0x6084 and uses the same version split: the editor value times 6
 			// before 300A, the raw counts field otherwise.
-			value2 = ((!AppSettings.ARMVersionIs300AOrLater) ? Convert.ToInt32(accelerationEditor.Value * 6.0) : Convert.ToInt32(accelerationCountsPerSec.Value));
-			FillInt32Bytes(dat, value2);
+			acceleration = ((!AppSettings.ARMVersionIs300AOrLater) ? Convert.ToInt32(accelerationEditor.Value * 6.0) : Convert.ToInt32(accelerationCountsPerSec.Value));
+			FillInt32Bytes(dat, acceleration);
 			ExecuteCommand(cobid, 8u, 0u, dat);
 		}
 
@@ -379,19 +379,19 @@ namespace ELLATRO.CANopenTestTool.AppMain
 			int cobid = 768 + nodeId;
 			byte[] sdodata = new byte[8];
 			int value = Convert.ToInt32(nodeIdInput.Value);
-			int value2 = Convert.ToInt32(positionInput.Value);
-			if (value2 < 0)
+			int position = Convert.ToInt32(positionInput.Value);
+			if (position < 0)
 			{
 				// Adding 2^32 and casting back to int leaves the bit pattern unchanged, so -1 is
 				// still sent as FF FF FF FF.
-				value2 = (int)(4294967296L + value2);
+				position = (int)(4294967296L + position);
 			}
 			sdodata[0] = (byte)(value % 256);
 			sdodata[1] = (byte)(value / 256);
-			sdodata[2] = (byte)((uint)value2 & 0xFFu);
-			sdodata[3] = (byte)((uint)(value2 & 0xFF00) / 256u);
-			sdodata[4] = (byte)((uint)(value2 & 0xFF0000) / 65535u);
-			sdodata[5] = (byte)((uint)(long)(value2 & -16777216) / 16777216u);
+			sdodata[2] = (byte)((uint)position & 0xFFu);
+			sdodata[3] = (byte)((uint)(position & 0xFF00) / 256u);
+			sdodata[4] = (byte)((uint)(position & 0xFF0000) / 65535u);
+			sdodata[5] = (byte)((uint)(long)(position & -16777216) / 16777216u);
 			CanMessage canMessage = new CanMessage(cobid, 6u, 0u, sdodata, 0u);
 			ExecuteCommand(canMessage);
 		}
@@ -403,11 +403,11 @@ namespace ELLATRO.CANopenTestTool.AppMain
 			int cobid = 1024 + nodeId;
 			byte[] sdodata = new byte[8];
 			int value = Convert.ToInt32(nodeIdInput.Value);
-			int value2 = Convert.ToInt32(profileVelocityEditor.Value * 240.0);
+			int velocity = Convert.ToInt32(profileVelocityEditor.Value * 240.0);
 			sdodata[0] = (byte)(value % 256);
 			sdodata[1] = (byte)(value / 256);
-			sdodata[2] = (byte)((uint)value2 & 0xFFu);
-			sdodata[3] = (byte)((uint)(value2 & 0xFF00) / 256u);
+			sdodata[2] = (byte)((uint)velocity & 0xFFu);
+			sdodata[3] = (byte)((uint)(velocity & 0xFF00) / 256u);
 			CanMessage canMessage = new CanMessage(cobid, 4u, 0u, sdodata, 0u);
 			ExecuteCommand(canMessage);
 		}
@@ -494,20 +494,20 @@ namespace ELLATRO.CANopenTestTool.AppMain
 				{
 					return;
 				}
-				int num;
+				int mask;
 				// The setting chooses the numbering of input bit indexes: 0-based (index 0 → bit
 				// 0) or 1-based (index 1 → bit 0).
 				if (AppSettings.InputBit0IsIndex_YN)
 				{
-					num = Fn.IntPow2(inputBitIndexes[i]);
+					mask = Fn.IntPow2(inputBitIndexes[i]);
 				}
 				else
 				{
-					num = Fn.IntPow2(inputBitIndexes[i] - 1);
+					mask = Fn.IntPow2(inputBitIndexes[i] - 1);
 				}
 				// A set input bit is drawn silver and a cleared one green, so inputs are shown as
 				// active-low.
-				if ((auxValue & num) == num)
+				if ((auxValue & mask) == mask)
 				{
 					inputStatusList.SetStatusByValue(i, StatusList.StatusColor.Silver);
 				}
@@ -524,8 +524,8 @@ namespace ELLATRO.CANopenTestTool.AppMain
 					return;
 				}
 				// Output indexes are always 1-based, so index 1 tests bit 0 of bitMask.
-				int num2 = Fn.IntPow2(outputBitIndexes[j] - 1);
-				if ((bitMask & num2) == num2)
+				int mask = Fn.IntPow2(outputBitIndexes[j] - 1);
+				if ((bitMask & mask) == mask)
 				{
 					outputStatusList.SetStatusByValue(j, StatusList.StatusColor.Green);
 				}
@@ -534,12 +534,12 @@ namespace ELLATRO.CANopenTestTool.AppMain
 					outputStatusList.SetStatusByValue(j, StatusList.StatusColor.Silver);
 				}
 			}
-			uint num3 = 1u;
+			uint bit = 1u;
 			// Each of the 32 bits of statusLowBits and statusHighBits is mirrored to two lamp
-			// lists. num3 walks 1, 2, 4 … 2^31.
+			// lists. bit walks 1, 2, 4 … 2^31.
 			for (int k = 0; k < 32; k++)
 			{
-				if ((statusLowBits & num3) == num3)
+				if ((statusLowBits & bit) == bit)
 				{
 					statusLowList.SetStatusByValue(k, StatusList.StatusColor.Green);
 					statusLowMirrorList.SetStatusByValue(k, StatusList.StatusColor.Green);
@@ -549,7 +549,7 @@ namespace ELLATRO.CANopenTestTool.AppMain
 					statusLowList.SetStatusByValue(k, StatusList.StatusColor.Silver);
 					statusLowMirrorList.SetStatusByValue(k, StatusList.StatusColor.Silver);
 				}
-				if ((statusHighBits & num3) == num3)
+				if ((statusHighBits & bit) == bit)
 				{
 					statusHighList.SetStatusByValue(k, StatusList.StatusColor.Yellow);
 					fW0Luri3qE.SetStatusByValue(k, StatusList.StatusColor.Yellow);
@@ -559,7 +559,7 @@ namespace ELLATRO.CANopenTestTool.AppMain
 					statusHighList.SetStatusByValue(k, StatusList.StatusColor.Silver);
 					fW0Luri3qE.SetStatusByValue(k, StatusList.StatusColor.Silver);
 				}
-				num3 *= 2u;
+				bit *= 2u;
 			}
 			// The first eight fault bits and bits 8–15 are redrawn per drive series. Only bits
 			// named in that series' error enum are touched, overriding what the 32-bit loop drew.
@@ -569,8 +569,8 @@ namespace ELLATRO.CANopenTestTool.AppMain
 				{
 					if (Enum.IsDefined(typeof(ServoError), l))
 					{
-						int num4 = Fn.IntPow2(l);
-						if ((statusHighBits & num4) == num4)
+						int mask = Fn.IntPow2(l);
+						if ((statusHighBits & mask) == mask)
 						{
 							statusHighList.SetStatusByValue(l, StatusList.StatusColor.Yellow);
 						}
@@ -584,8 +584,8 @@ namespace ELLATRO.CANopenTestTool.AppMain
 				{
 					if (Enum.IsDefined(typeof(ServoError), l))
 					{
-						int num5 = Fn.IntPow2(l);
-						if ((statusHighBits & num5) == num5)
+						int mask = Fn.IntPow2(l);
+						if ((statusHighBits & mask) == mask)
 						{
 							statusHighList.SetStatusByValue(l, StatusList.StatusColor.Yellow);
 						}
@@ -597,8 +597,8 @@ namespace ELLATRO.CANopenTestTool.AppMain
 				}
 				else if (Enum.IsDefined(typeof(ServoError_DL86T), l))
 				{
-					int num6 = Fn.IntPow2(l);
-					if ((statusHighBits & num6) == num6)
+					int mask = Fn.IntPow2(l);
+					if ((statusHighBits & mask) == mask)
 					{
 						statusHighList.SetStatusByValue(l, StatusList.StatusColor.Yellow);
 					}
@@ -613,8 +613,8 @@ namespace ELLATRO.CANopenTestTool.AppMain
 				{
 					if (Enum.IsDefined(typeof(ServoErrorHigh), l + 8))
 					{
-						int num7 = Fn.IntPow2(l + 8);
-						if ((statusHighBits & num7) == num7)
+						int mask = Fn.IntPow2(l + 8);
+						if ((statusHighBits & mask) == mask)
 						{
 							fW0Luri3qE.SetStatusByValue(l + 8, StatusList.StatusColor.Yellow);
 						}
@@ -628,8 +628,8 @@ namespace ELLATRO.CANopenTestTool.AppMain
 				{
 					if (Enum.IsDefined(typeof(ServoErrorHigh_DL110H), l + 8))
 					{
-						int num8 = Fn.IntPow2(l + 8);
-						if ((statusHighBits & num8) == num8)
+						int mask = Fn.IntPow2(l + 8);
+						if ((statusHighBits & mask) == mask)
 						{
 							fW0Luri3qE.SetStatusByValue(l + 8, StatusList.StatusColor.Yellow);
 						}
@@ -643,8 +643,8 @@ namespace ELLATRO.CANopenTestTool.AppMain
 				{
 					if (Enum.IsDefined(typeof(ServoErrorHigh_DL110T), l + 8))
 					{
-						int num9 = Fn.IntPow2(l + 8);
-						if ((statusHighBits & num9) == num9)
+						int mask = Fn.IntPow2(l + 8);
+						if ((statusHighBits & mask) == mask)
 						{
 							fW0Luri3qE.SetStatusByValue(l + 8, StatusList.StatusColor.Yellow);
 						}
@@ -656,8 +656,8 @@ namespace ELLATRO.CANopenTestTool.AppMain
 				}
 				else if (Enum.IsDefined(typeof(ServoErrorHigh_DL86T), l + 8))
 				{
-					int num10 = Fn.IntPow2(l + 8);
-					if ((statusHighBits & num10) == num10)
+					int mask = Fn.IntPow2(l + 8);
+					if ((statusHighBits & mask) == mask)
 					{
 						fW0Luri3qE.SetStatusByValue(l + 8, StatusList.StatusColor.Yellow);
 					}
