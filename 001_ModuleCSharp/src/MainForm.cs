@@ -328,11 +328,10 @@ namespace ELLATRO.CANopenTestTool.AppMain
 			0,
 			0
 			};
-			int velocity = 0;
 			// This writes object 0x6083. Drives before 300A take the editor value times 6; later
 			// ones take the counts-per-second field as it stands. For example, 100 on an older
 			// drive sends 600.
-			velocity = ((!AppSettings.ARMVersionIs300AOrLater) ? Convert.ToInt32(decelerationEditor.Value * 6.0) : Convert.ToInt32(velocityCountsPerSec.Value));
+			int velocity = (!AppSettings.ARMVersionIs300AOrLater) ? Convert.ToInt32(decelerationEditor.Value * 6.0) : Convert.ToInt32(velocityCountsPerSec.Value);
 			FillInt32Bytes(dat, velocity);
 			ExecuteCommand(cobid, 8u, 0u, dat);
 		}
@@ -351,10 +350,9 @@ namespace ELLATRO.CANopenTestTool.AppMain
 			0,
 			0
 			};
-			int acceleration = 0;
 			// This writes object 0x6084 and uses the same version split: the editor value times 6
 			// before 300A, the raw counts field otherwise.
-			acceleration = ((!AppSettings.ARMVersionIs300AOrLater) ? Convert.ToInt32(accelerationEditor.Value * 6.0) : Convert.ToInt32(accelerationCountsPerSec.Value));
+			int acceleration = (!AppSettings.ARMVersionIs300AOrLater) ? Convert.ToInt32(accelerationEditor.Value * 6.0) : Convert.ToInt32(accelerationCountsPerSec.Value);
 			FillInt32Bytes(dat, acceleration);
 			ExecuteCommand(cobid, 8u, 0u, dat);
 		}
@@ -388,10 +386,10 @@ namespace ELLATRO.CANopenTestTool.AppMain
 			}
 			sdodata[0] = (byte)(value % 256);
 			sdodata[1] = (byte)(value / 256);
-			sdodata[2] = (byte)((uint)position & 0xFFu);
-			sdodata[3] = (byte)((uint)(position & 0xFF00) / 256u);
-			sdodata[4] = (byte)((uint)(position & 0xFF0000) / 65535u);
-			sdodata[5] = (byte)((uint)(long)(position & -16777216) / 16777216u);
+			sdodata[2] = (byte)(position & 0xFF);
+			sdodata[3] = (byte)((position & 0xFF00) / 256);
+			sdodata[4] = (byte)((position & 0xFF0000) / 65535);
+			sdodata[5] = (byte)((uint)(position & -16777216) / 16777216u);
 			CanMessage canMessage = new CanMessage(cobid, 6u, 0u, sdodata, 0u);
 			ExecuteCommand(canMessage);
 		}
@@ -406,8 +404,8 @@ namespace ELLATRO.CANopenTestTool.AppMain
 			int velocity = Convert.ToInt32(profileVelocityEditor.Value * 240.0);
 			sdodata[0] = (byte)(value % 256);
 			sdodata[1] = (byte)(value / 256);
-			sdodata[2] = (byte)((uint)velocity & 0xFFu);
-			sdodata[3] = (byte)((uint)(velocity & 0xFF00) / 256u);
+			sdodata[2] = (byte)(velocity & 0xFF);
+			sdodata[3] = (byte)((velocity & 0xFF00) / 256);
 			CanMessage canMessage = new CanMessage(cobid, 4u, 0u, sdodata, 0u);
 			ExecuteCommand(canMessage);
 		}
