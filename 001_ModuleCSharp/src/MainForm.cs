@@ -264,7 +264,7 @@ namespace ELLATRO.CANopenTestTool.AppMain
 			byte[] dat = new byte[8]
 			{
 			35,
-			byte.MaxValue,
+			255,
 			96,
 			0,
 			240,
@@ -299,7 +299,7 @@ namespace ELLATRO.CANopenTestTool.AppMain
 			byte[] dat = new byte[8]
 			{
 			35,
-			byte.MaxValue,
+			255,
 			96,
 			0,
 			240,
