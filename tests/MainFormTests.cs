@@ -243,10 +243,10 @@ namespace ELLATRO.CANopenTestTool.Tests
 				Assert.Equal(new int[] { 0x6041, 0x6063, 0x6064, 0x60FD, 0x1002, 0x2002 }.Select(index => Sdo(0x40, index, 0)), tool.Frames());
 				Assert.StartsWith("GS", tool.Lamps("statusLowList"));
 				Assert.StartsWith("YS", tool.Lamps("statusHighList"));
-				Assert.Equal("7", tool.Get<TextBox>("errorCodeText").Text);
+				Assert.Equal("7", tool.Get<TextBox>("actualPositionText").Text);
 				tool.Get<CheckBox>("monitorCheckBox").Checked = false;
 				Assert.False(tool.Get<Timer>("pollTimer").Enabled);
-				Assert.All(new string[] { "statusWordText", "errorCodeText", "positionText", "inputBitsText" }, text => Assert.Empty(tool.Get<TextBox>(text).Text));
+				Assert.All(new string[] { "statusWordText", "actualPositionText", "positionText", "inputBitsText" }, text => Assert.Empty(tool.Get<TextBox>(text).Text));
 				Assert.DoesNotContain('G', tool.Lamps("statusLowList"));
 				Assert.DoesNotContain('Y', tool.Lamps("fW0Luri3qE"));
 			}
@@ -263,7 +263,7 @@ namespace ELLATRO.CANopenTestTool.Tests
 				tool.Choose("CPD-Q5");
 				tool.Monitor(answers);
 				Assert.Equal("1237", tool.Get<TextBox>("statusWordText").Text);
-				Assert.Equal("1234", tool.Get<TextBox>("errorCodeText").Text);
+				Assert.Equal("1234", tool.Get<TextBox>("actualPositionText").Text);
 				Assert.Equal((-5.0).ToString("F2"), tool.Get<TextBox>("positionText").Text);
 				Assert.Equal("00001010", tool.Get<TextBox>("inputBitsText").Text);
 			}

@@ -25,7 +25,7 @@ namespace ELLATRO.CANopenTestTool.AppMain
 		private int statusWord;
 		private int actualPosition;
 		private double actualPosition2;
-		private uint auxValue;
+		private uint inputBits;
 		private uint statusLowBits;
 		private uint statusHighBits;
 		private List<int> inputBitIndexes = new List<int>();
@@ -296,7 +296,7 @@ namespace ELLATRO.CANopenTestTool.AppMain
 						actualPosition2 = value;
 						break;
 					case 0x60FD:
-						auxValue = (uint)value;
+						inputBits = (uint)value;
 						break;
 					case 0x1002:
 						statusLowBits = (uint)value;
@@ -317,11 +317,11 @@ namespace ELLATRO.CANopenTestTool.AppMain
 			statusWord = 0;
 			actualPosition = 0;
 			actualPosition2 = 0;
-			auxValue = 0;
+			inputBits = 0;
 			statusLowBits = 0;
 			statusHighBits = 0;
 			statusWordText.Clear();
-			errorCodeText.Clear();
+			actualPositionText.Clear();
 			positionText.Clear();
 			inputBitsText.Clear();
 		}

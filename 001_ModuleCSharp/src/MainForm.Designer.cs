@@ -36,7 +36,7 @@ namespace ELLATRO.CANopenTestTool.AppMain
 		private NumericEditor profileVelocityEditor;
 		private NumericUpDown outputValueInput;
 		private TextBox statusWordText;
-		private TextBox errorCodeText;
+		private TextBox actualPositionText;
 		private TextBox positionText;
 		private TextBox inputBitsText;
 		private StatusList inputStatusList;
@@ -137,7 +137,7 @@ namespace ELLATRO.CANopenTestTool.AppMain
 
 			panel = AddGroup(mainPanel, "Monitor");
 			statusWordText = AddInput(panel, "Status word", new TextBox());
-			errorCodeText = AddInput(panel, "Position (6063)", new TextBox());
+			actualPositionText = AddInput(panel, "Position (6063)", new TextBox());
 			positionText = AddInput(panel, "Position (6064)", new TextBox());
 			inputBitsText = AddInput(panel, "Inputs (60FD)", new TextBox());
 			inputStatusList = AddInput(panel, "Inputs", new StatusList());

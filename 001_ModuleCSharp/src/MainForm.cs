@@ -479,9 +479,9 @@ namespace ELLATRO.CANopenTestTool.AppMain
 			if (driveModelCode.StartsWith("CPD"))
 			{
 				statusWordText.Text = Convert.ToString(statusWord, 16).PadLeft(4, '0');
-				errorCodeText.Text = Convert.ToString(actualPosition);
+				actualPositionText.Text = Convert.ToString(actualPosition);
 				positionText.Text = string.Format("{0:F2}", actualPosition2);
-				inputBitsText.Text = Convert.ToString(auxValue, 2).PadLeft(8, '0');
+				inputBitsText.Text = Convert.ToString(inputBits, 2).PadLeft(8, '0');
 			}
 			for (int i = 0; i < inputStatusList.Count; i++)
 			{
@@ -505,7 +505,7 @@ namespace ELLATRO.CANopenTestTool.AppMain
 				}
 				// A set input bit is drawn silver and a cleared one green, so inputs are shown as
 				// active-low.
-				if ((auxValue & mask) == mask)
+				if ((inputBits & mask) == mask)
 				{
 					inputStatusList.SetStatusByValue(i, StatusList.StatusColor.Silver);
 				}
