@@ -35,7 +35,7 @@ namespace ELLATRO.CANopenTestTool.Tests
 		}
 
 		// Each start/stop pair, its send-only twins and the frames both send.
-		public static IEnumerable<object[]> StartStopJobs()
+		public static IEnumerable<object[]> StartStopPairs()
 		{
 			yield return new object[] { "J1 start", "Send J1 start", Init(Mode(1), Cw(0x0F), Cw(0x1F)), "J1 stop", "Send J1 stop", new string[] { Cw(0x10F) } };
 			yield return new object[] { "Start test", "Send test start", Init(Mode(1), Sdo(0x23, 0x607A, 0), Cw(0x0F), Cw(0x1F)), "Stop test", "Send test stop", new string[] { Cw(6) } };
@@ -88,7 +88,7 @@ namespace ELLATRO.CANopenTestTool.Tests
 		}
 
 		[Theory]
-		[MemberData(nameof(StartStopJobs))]
+		[MemberData(nameof(StartStopPairs))]
 		public void StartAndStopSendTheirFrames(string start, string sendStart, string[] startFrames, string stop, string sendStop, string[] stopFrames)
 		{
 			using (Tool tool = new Tool())
@@ -99,7 +99,7 @@ namespace ELLATRO.CANopenTestTool.Tests
 		}
 
 		[Theory]
-		[MemberData(nameof(StartStopJobs))]
+		[MemberData(nameof(StartStopPairs))]
 		public void SendOnlyTwinsSendTheSameFramesAndTrackTheFirstBatch(string start, string sendStart, string[] startFrames, string stop, string sendStop, string[] stopFrames)
 		{
 			using (Tool tool = new Tool())
